@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DropsDestroyer : MonoBehaviour
+{
+	void OnTriggerEnter(Collider other)
+	{
+		GameController.instance.DestroyMoneyDrop(other.gameObject);
+	}
+}
