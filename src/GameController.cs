@@ -1,5 +1,4 @@
 using Assets;
-using ModestTree;
 using System;
 using System.Collections;
 using System.Collections.Generic;

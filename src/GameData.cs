@@ -115,6 +115,7 @@ public static class GameDataInit{
 		    new UpgradeDescriptor("Космодром", 226f*B_*B_*B_, 100f*K_*B_*B_).SetStringID("bu_space")//spa
 
         };
+        data.billUpgrades = aut_up;
 
         UpgradeDescriptor[] pay_up = new UpgradeDescriptor[]{
             
@@ -129,9 +130,22 @@ public static class GameDataInit{
 
         };
         data.payUpgrades = pay_up;
+
+        string[] ach_ids = new string[]{"gold_100k", "gold_250k", "gold_500k", "gold_750k", "gold_1m", "gold_10m", "gold_100m", "gold_1b", "gold_10b", "gold_100b", "gold_100kb",
+            "goldennote_1", "goldennote_7", "goldennote_15", "goldennote_60", "goldennote_120", "goldennote_200", "goldennote_350", "goldennote_500", "goldennote_700", "goldennote_1000", "goldennote_1500", "goldennote_3000",
+            "swipe", "case", "eachItemInCategory", "allItemsSwipe", "allItemsPassiveIncome", "allItemsCase"};
+        data.achievements = new SerializableDictionary<string, AchievementDescription>();
+        foreach (string id in ach_ids)
+            data.achievements.Add(id, NewAchievement(id));
         
         return;
 	}
+
+    static AchievementDescription NewAchievement(string id){
+        string platformId = "ACHIEVEMENT_" + id.ToUpper() + "_ID";
+        return new AchievementDescription{ id = id, nameStringId = "ach_" + id, descriptionStringId = "ach_" + id + "_desc",
+            androidId = platformId, iosId = platformId, urlVkImage = "ach_image" };
+    }
 
     public static void Init(this GameData data, string datapath){
 

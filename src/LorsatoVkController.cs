@@ -18,6 +18,7 @@ public class LorsatoVkController : MonoBehaviour
 		instance = this;
 		vk = SuspiciousVKWrapper.instance;
 		StartCoroutine(WatchLoginCoroutine());
+		StartCoroutine(TicFriendsCoroutine());
 	}
 
 	public void Test()
@@ -32,7 +33,7 @@ public class LorsatoVkController : MonoBehaviour
 	public void JoinGroup()
 	{
 		DoOnLoggedIn(() => {
-			vk.JoinGroup(groupId: "105709991", act: ok => {
+			vk.JoinGroup(groupId: "105709991", callback: ok => {
 				if (!ok)
 				{
 					MessageScreen.ShowErrorMessage();

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LocalizedTextSetter : MonoBehaviour
+{
+	public string key;
+
+	void Start() {
+		GetComponent<TextMesh>().text = LocalizationManager.GetString(key);
+	}
+}

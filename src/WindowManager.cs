@@ -1,0 +1,43 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Holds the windows as its children, inactive until shown. Shown windows stack up and close
+/// from the top; each may have an action run when it closes.
+/// </summary>
+public class WindowManager : MonoBehaviour
+{
+	public static WindowManager instance;
+
+	Stack<KeyValuePair<WindowBase, Action>> shown = new Stack<KeyValuePair<WindowBase, Action>>();
+
+	void Awake() {
+		instance = this;
+	}
+
+	public static bool AnyWindowShowed() {
+		return instance != null && instance.shown.Count > 0;
+	}
+
+	public T GetWindow<T>() where T : WindowBase {
+		foreach (Transform child in transform) {
+			T window = child.GetComponent<T>();
+			if (window != null)
+				return window;
+		}
+		return null;
+	}
+
+	public void ShowWindow<T>(T window, Action onClose = null) where T : WindowBase {
+		window.gameObject.SetActive(true);
+		shown.Push(new KeyValuePair<WindowBase, Action>(window, onClose));
+	}
+
+	public void CloseTopmost() {
+		var top = shown.Pop();
+		top.Key.gameObject.SetActive(false);
+		if (top.Value != null)
+			top.Value();
+	}
+}
