@@ -30,23 +30,22 @@ public class AchievementController : MonoBehaviour
 
 	public void ShowAchievements()
 	{
-		if (Social.localUser.authenticated)
-			Social.ShowAchievementsUI();
-		else
-			Social.localUser.Authenticate(ok => {
-				if (ok)
-					Social.ShowAchievementsUI();
-			});
+		WhenAuthenticated(Social.ShowAchievementsUI);
 	}
 
 	public void ShowLiderboards()
 	{
+		WhenAuthenticated(Social.ShowLeaderboardUI);
+	}
+
+	static void WhenAuthenticated(System.Action show)
+	{
 		if (Social.localUser.authenticated)
-			Social.ShowLeaderboardUI();
+			show();
 		else
 			Social.localUser.Authenticate(ok => {
 				if (ok)
-					Social.ShowLeaderboardUI();
+					show();
 			});
 	}
 }

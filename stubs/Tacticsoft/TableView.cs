@@ -24,9 +24,15 @@ namespace Tacticsoft
             return cell;
         }
 
+        // A table shown again lays out its source's rows anew.
+        void OnEnable()
+        {
+            reloadNeeded = true;
+        }
+
         void Update()
         {
-            if (!reloadNeeded)
+            if (!reloadNeeded || source == null)
                 return;
             reloadNeeded = false;
             foreach (TableViewCell cell in visibleCells)

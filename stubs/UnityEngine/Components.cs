@@ -6,12 +6,9 @@ namespace UnityEngine
 {
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, rect = rect, name = texture.name };
+			return new Sprite { name = texture.name };
 		}
 	}
 
@@ -106,7 +103,6 @@ namespace UnityEngine
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		public bool useGravity = true;
-		public bool isKinematic;
 		public float mass = 1f;
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
@@ -118,7 +114,6 @@ namespace UnityEngine
 
 		internal void Step(float dt)
 		{
-			if (isKinematic) return;
 			if (useGravity) velocity += gravity * dt;
 			transform.position += velocity * dt;
 			var spin = angularVelocity * (dt / Mathf.Deg2Rad);

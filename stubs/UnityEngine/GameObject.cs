@@ -208,8 +208,6 @@ namespace UnityEngine
 		{
 			Host.invokes.Add(new Host.PendingInvoke { target = this, method = methodName, time = Time.time + time });
 		}
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }

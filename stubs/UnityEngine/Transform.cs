@@ -34,8 +34,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetParent(Transform p) { parent = p; }
-
 		internal void SetParentRaw(Transform value)
 		{
 			if (parentValue != null) parentValue.children.Remove(this);
@@ -44,7 +42,6 @@ namespace UnityEngine
 		}
 
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		// Index-based, as Unity's: a child removed while iterating makes the next one be skipped.
 		public IEnumerator GetEnumerator()
