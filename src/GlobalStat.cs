@@ -276,9 +276,9 @@ public class GlobalStat {
 		get 
 		{
 			int level = 0; 
-			for (int i = 1; i < billUpgradesLevels.Length; i++)
+			for (int i = 1; i <= billUpgradesLevels.Length; i++)
 			{
-				if (billUpgradesLevels[i] == 0)
+				if (i == billUpgradesLevels.Length || billUpgradesLevels[i] == 0)
 				{
 					i--;
 					if (i < 4) 
@@ -298,7 +298,7 @@ public class GlobalStat {
 	{
 		get 
 		{
-			int level = 0; 
+			int level = billUpgradesLevels.Length; 
 			for (int i = 0; i < billUpgradesLevels.Length; i++)
 			{
 				if (billUpgradesLevels[i] == 0)
@@ -940,7 +940,7 @@ public class GlobalStat {
 		{
 			foreach(int j in upg)
 			{
-				k *= j;
+				k *= (j > 0) ? 1 : 0;
 			}
 		}
 
