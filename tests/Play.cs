@@ -40,6 +40,7 @@ public class Play : IDisposable
 		typeof(InputManager).GetField("destroyed", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 		LorsatoOpenIABManager.prices.Clear();
 		Host.output = shown.Add;
+		UnityEngine.Random.InitState(1);
 		Game.Start(data, location);
 		Host.Frame();
 	}

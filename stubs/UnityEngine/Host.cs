@@ -161,7 +161,8 @@ namespace UnityEngine
 			foreach (var mb in Live().Where(mb => mb.enabled).ToList()) Call(mb, "OnApplicationQuit", null);
 		}
 
-		// Ends the scene: every object is destroyed at once (a new scene can then be built).
+		// Ends the scene and the phone's session: every object is destroyed at once, the GPS and the
+		// sign-in are reset (a new scene can then be built).
 		public static void Clear()
 		{
 			foreach (var go in objects.ToArray())
@@ -171,6 +172,8 @@ namespace UnityEngine
 			invokes.Clear();
 			contacts.Clear();
 			exceptions.Clear();
+			Input.location = new LocationService();
+			Social.Active = new LocalPlatform();
 		}
 
 		static void DestroyNow(Object obj)
