@@ -106,6 +106,7 @@ public static class Scene
 			game.topBack = Sprite("topBack", null, 0, 4.5f, 9.5f).GetComponent<SpriteRenderer>();
 			game.generalMenu = menu;
 			game.safeScreen = safe;
+			safe.gameController = game;
 			game.rateScreen = rate;
 			game.moneyCounter = counter;
 			game.bucket = bucket;

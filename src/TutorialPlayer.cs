@@ -22,6 +22,7 @@ public class TutorialPlayer : MonoBehaviour
 		new TutorialTask { hintKey = "tutor_close", buttonIdToHit = "closeButton", waitforclose = true },
 	};
 	int taskIndex;
+	bool hintShown;
 
 	void Awake()
 	{
@@ -44,6 +45,11 @@ public class TutorialPlayer : MonoBehaviour
 	{
 		if (!playing)
 			return;
+		// shown a frame after the step starts, so the tap that started it can't cover it with its own message
+		if (!hintShown) {
+			hintShown = true;
+			MessageScreen.ShowTextMessage(LocalizationManager.GetString(currentTask.hintKey));
+		}
 		if (waitforbill) {
 			currentTask.pressCount = (int)Math.Ceiling(GlobalStat.inst.GetUpgradePrice(0, GlobalStat.UpgradeType.Passive) - GlobalStat.inst.money);
 			if (currentTask.pressCount <= 0)
@@ -71,7 +77,7 @@ public class TutorialPlayer : MonoBehaviour
 		buttonIdToHit = currentTask.buttonIdToHit;
 		closeButtonId = currentTask.closeButtonId;
 		blockRayCast = buttonIdToHit != null;
-		MessageScreen.ShowTextMessage(LocalizationManager.GetString(currentTask.hintKey));
+		hintShown = false;
 	}
 
 	void EndTutor()

@@ -23,7 +23,7 @@ public class Play : IDisposable
 	// The first-run tutorial, played as a person would.
 	public void FinishTutorial()
 	{
-		while (TutorialPlayer.instance.waitforbill || TutorialPlayer.instance.waitforcombo)
+		for (int i = 0; i < 200 && (TutorialPlayer.instance.waitforbill || TutorialPlayer.instance.waitforcombo); i++)
 			Do("swipe");
 		Do("wait 1");
 		foreach (var button in new[] { "caseButton", "pu_0", "closeButton" })

@@ -161,8 +161,8 @@ namespace UnityEngine
 			foreach (var mb in Live().Where(mb => mb.enabled).ToList()) Call(mb, "OnApplicationQuit", null);
 		}
 
-		// Ends the scene and the phone's session: every object is destroyed at once, the GPS and the
-		// sign-in are reset (a new scene can then be built).
+		// Ends the scene and the phone's session: every object is destroyed at once, the game time, the GPS
+		// and the sign-in start again, as at a new launch (a new scene can then be built).
 		public static void Clear()
 		{
 			foreach (var go in objects.ToArray())
@@ -172,6 +172,8 @@ namespace UnityEngine
 			invokes.Clear();
 			contacts.Clear();
 			exceptions.Clear();
+			Time.time = 0;
+			Time.frameCount = 0;
 			Input.location = new LocationService();
 			Social.Active = new LocalPlatform();
 		}
