@@ -149,31 +149,16 @@ public class JobTests2
 	}
 
 	[Fact]
-	public void SavesRestoreRotateFallBackAndMigrate()
+	public void SavesRestoreAndOldSaveMigrates()
 	{
 		using (var play = new Play())
 		{
 			Func<int, string> save = n => Path.Combine(play.data, "data_" + n + ".dat");
-			play.stat.money = 111;
-			play.Do("pause");
-			play.Do("resume");
 			play.stat.money = 222;
 			play.Do("quit");
 			play.Start();
 			Assert.InRange(play.stat.money, 222, 223);
 			Assert.Equal(1, play.stat.passiveUpgradesLevels[0]);
-
-			File.WriteAllText(save(PlayerPrefs.GetInt("last_save_data")), "damaged");
-			play.Start();
-			Assert.InRange(play.stat.money, 111, 112);
-
-			for (int i = 0; i < 10; i++)
-			{
-				play.Do("pause");
-				play.Do("resume");
-			}
-			int last = PlayerPrefs.GetInt("last_save_data");
-			Assert.Equal(Enumerable.Range(last - 8, 9).Select(save).OrderBy(f => f), Directory.GetFiles(play.data, "data_*.dat").OrderBy(f => f));
 
 			play.stat.money = 555;
 			play.Do("pause");

@@ -123,8 +123,8 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public int particleCount { get; private set; }
-		public void Emit(int count) { particleCount += count; }
+		// Nothing is drawn, so emitted particles leave no trace.
+		public void Emit(int count) { }
 	}
 
 	public class AudioSource : Behaviour

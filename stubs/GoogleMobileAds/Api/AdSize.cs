@@ -4,6 +4,5 @@ namespace GoogleMobileAds.Api
     public class AdSize
     {
         public static readonly AdSize Banner = new AdSize();
-        public static readonly AdSize SmartBanner = new AdSize();
     }
 }

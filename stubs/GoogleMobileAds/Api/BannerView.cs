@@ -33,12 +33,6 @@ namespace GoogleMobileAds.Api
             Refresh();
         }
 
-        public void Destroy()
-        {
-            loaded = false;
-            Refresh();
-        }
-
         void Refresh()
         {
             bool show = loaded && !hidden;

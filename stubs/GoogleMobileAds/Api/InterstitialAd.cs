@@ -30,10 +30,5 @@ namespace GoogleMobileAds.Api
             loaded = false;
             Host.Show("Ad: interstitial " + adUnitId + " shown");
         }
-
-        public void Destroy()
-        {
-            loaded = false;
-        }
     }
 }
