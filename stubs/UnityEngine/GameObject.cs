@@ -32,6 +32,7 @@ namespace UnityEngine
 		{
 			c.gameObject = this;
 			components.Add(c);
+			Host.Track(c, true);
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }

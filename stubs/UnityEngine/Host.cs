@@ -16,6 +16,9 @@ namespace UnityEngine
 		}
 
 		internal static List<GameObject> objects = new List<GameObject>();
+		static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+		static List<Collider> colliders = new List<Collider>();
+		static List<Rigidbody> bodies = new List<Rigidbody>();
 		internal static List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
 		internal static List<PendingInvoke> invokes = new List<PendingInvoke>();
 		internal static int loading;
@@ -99,12 +102,23 @@ namespace UnityEngine
 			return true;
 		}
 
+		// Keeps the behaviours and the physics parts apart, so a frame needn't look at every object.
+		internal static void Track(Component c, bool add)
+		{
+			if (c is MonoBehaviour mb) Change(behaviours, mb, add);
+			if (c is Collider col) Change(colliders, col, add);
+			if (c is Rigidbody rb) Change(bodies, rb, add);
+		}
+
+		static void Change<T>(List<T> list, T item, bool add)
+		{
+			if (add) list.Add(item);
+			else list.Remove(item);
+		}
+
 		static IEnumerable<MonoBehaviour> Live()
 		{
-			foreach (var go in objects.ToArray())
-				if (go && go.activeInHierarchy)
-					foreach (var c in go.components.ToArray())
-						if (c is MonoBehaviour mb && mb && mb.awoken && go.activeInHierarchy) yield return mb;
+			return behaviours.Where(mb => mb.awoken && mb.gameObject.activeInHierarchy).ToList();
 		}
 
 		// Runs one frame: Start, Update, coroutines, Invokes, physics, then pending destroys.
@@ -168,6 +182,9 @@ namespace UnityEngine
 			foreach (var go in objects.ToArray())
 				if (go && go.transform.parent == null) DestroyNow(go);
 			objects.Clear();
+			behaviours.Clear();
+			colliders.Clear();
+			bodies.Clear();
 			destroys.Clear();
 			invokes.Clear();
 			contacts.Clear();
@@ -189,6 +206,7 @@ namespace UnityEngine
 				{
 					if (c is MonoBehaviour mb && mb.awoken) Call(mb, "OnDestroy", null);
 					c.destroyed = true;
+					Track(c, false);
 				}
 				go.transform.SetParentRaw(null);
 				go.destroyed = true;
@@ -204,6 +222,7 @@ namespace UnityEngine
 				}
 				c.destroyed = true;
 				c.gameObject.components.Remove(c);
+				Track(c, false);
 			}
 			else obj.destroyed = true;
 		}
@@ -211,12 +230,11 @@ namespace UnityEngine
 		// Bodies fall under gravity; a collider entering a trigger sends OnTriggerEnter to both objects.
 		static void Physics()
 		{
-			var bodies = objects.Where(go => go && go.activeInHierarchy).Select(go => go.GetComponent<Rigidbody>()).Where(rb => rb != null).ToList();
-			foreach (var rb in bodies) rb.Step(frameTime);
-			var triggers = objects.Where(go => go && go.activeInHierarchy)
-				.SelectMany(go => go.components.OfType<Collider>()).Where(c => c.isTrigger && c.enabled).ToList();
+			var falling = bodies.Where(rb => rb.gameObject.activeInHierarchy).ToList();
+			foreach (var rb in falling) rb.Step(frameTime);
+			var triggers = colliders.Where(c => c.isTrigger && c.enabled && c.gameObject.activeInHierarchy).ToList();
 			var now = new HashSet<(Collider, Collider)>();
-			foreach (var rb in bodies)
+			foreach (var rb in falling)
 				foreach (var body in rb.gameObject.components.OfType<Collider>().Where(c => c.enabled && !c.isTrigger))
 					foreach (var trigger in triggers)
 						if (trigger.gameObject != body.gameObject && trigger.bounds.Intersects(body.bounds))
