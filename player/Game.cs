@@ -110,10 +110,10 @@ public static class Game
 		return true;
 	}
 
-	// Drags the open menu's list by whole rows (up shows later rows), beside the rows.
+	// Drags the open menu's list by whole rows (up shows later rows), with the finger on the rows.
 	public static void Scroll(int rows)
 	{
-		var start = new Vector2(Screen.width - 20, Screen.height * 0.3f);
+		var start = new Vector2(Screen.width / 2, Screen.height * 0.3f);
 		float row = 0.9f * Screen.height / (2 * Camera.main.orthographicSize);
 		Touch(TouchPhase.Began, start);
 		for (int i = 1; i <= Math.Abs(rows); i++)

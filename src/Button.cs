@@ -3,7 +3,8 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// A sprite button: a touch that starts and ends inside its collider presses and releases it.
+/// A sprite button: a touch that starts and ends inside its collider, without dragging, presses and
+/// releases it.
 /// All buttons share one input handler, so buttons made or destroyed while an event is being
 /// handled never change InputManager's handler list during its dispatch.
 /// </summary>
@@ -19,6 +20,8 @@ public class Button : MonoBehaviour
 
 	bool disabled;
 	bool pressed;
+	Vector3 pressPoint;
+	const float dragDistance = 0.2f;
 	Dictionary<SpriteRenderer, Color> colors = new Dictionary<SpriteRenderer, Color>();
 
 	void Awake() {
@@ -36,8 +39,6 @@ public class Button : MonoBehaviour
 	}
 
 	static void InputHandler(InputEventDescriptor inputEvent) {
-		if (inputEvent.type == InputEventDescriptor.Type.InputChanged)
-			return;
 		Vector3 point = Camera.main.ScreenToWorldPoint(inputEvent.inputPosition);
 
 		if (inputEvent.type == InputEventDescriptor.Type.InputStart) {
@@ -49,12 +50,18 @@ public class Button : MonoBehaviour
 			}
 			if (nearest != null) {
 				nearest.pressed = true;
+				nearest.pressPoint = point;
 				inputEvent.Use();
 				nearest.Raise(ButtonEventType.Pressed);
 			}
 		} else {
 			Button released = buttons.Find(button => button.pressed);
-			if (released != null) {
+			if (released == null)
+				return;
+			// A touch that moves further than a tap would is a drag (as over the menu's list): it releases nothing.
+			if ((point - released.pressPoint).sqrMagnitude > dragDistance * dragDistance)
+				released.pressed = false;
+			else if (inputEvent.type == InputEventDescriptor.Type.InputEnd) {
 				released.pressed = false;
 				if (released.Accepts(point))
 					released.Raise(ButtonEventType.Released);

@@ -62,7 +62,7 @@ public class LorsatoVkController : MonoBehaviour
 		while(true) {
 			var interval = 17280d;
 			var time = (DateTime.Now - GlobalStat.inst.lastFriendInviteTick).TotalSeconds;
-			var cycles = Mathf.FloorToInt((float)(time / interval));
+			var cycles = (int)Math.Floor(time / interval);
 			if(cycles > 0) {
 				GlobalStat.inst.friendInviteAvailable = Mathf.Min(5, cycles + GlobalStat.inst.friendInviteAvailable);
 				GlobalStat.inst.lastFriendInviteTick = GlobalStat.inst.lastFriendInviteTick + TimeSpan.FromSeconds(cycles * interval);

@@ -4,7 +4,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Holds the windows as its children, inactive until shown. Shown windows stack up and close
-/// from the top; each may have an action run when it closes.
+/// from the top; each may have an action run when it closes. While any is up, touches don't reach
+/// the game behind it.
 /// </summary>
 public class WindowManager : MonoBehaviour
 {
@@ -14,6 +15,7 @@ public class WindowManager : MonoBehaviour
 
 	void Awake() {
 		instance = this;
+		InputManager.disable = false;
 	}
 
 	public static bool AnyWindowShowed() {
@@ -31,12 +33,17 @@ public class WindowManager : MonoBehaviour
 
 	public void ShowWindow<T>(T window, Action onClose = null) where T : WindowBase {
 		window.gameObject.SetActive(true);
+		foreach (var entry in shown)
+			if (entry.Key == window)
+				return;
 		shown.Push(new KeyValuePair<WindowBase, Action>(window, onClose));
+		InputManager.disable = true;
 	}
 
 	public void CloseTopmost() {
 		var top = shown.Pop();
 		top.Key.gameObject.SetActive(false);
+		InputManager.disable = shown.Count > 0;
 		if (top.Value != null)
 			top.Value();
 	}

@@ -163,12 +163,17 @@ public class JobTests1
 			play.Do("tap CloseTopmost");
 			play.Do("tap pu_5");
 			Assert.Contains("| 149RUB", play.Do("show"));
+			play.stat.money = 1000;
+			play.Do("tap pu_0");
+			Assert.Equal(1, play.stat.passiveUpgradesLevels[0]);
 			play.Do("tap CloseTopmost");
 			Assert.DoesNotContain("MoreMoneyWindow", play.Do("show"));
 
-			play.stat.money = 1000;
 			play.Do("tap pu_0");
 			Assert.Contains("pu_0:  " + L("pu_sigarety") + "  level 2  price 157", play.Do("show"));
+			Assert.InRange(play.stat.money, 888, 889);
+			play.Do("swipe");
+			Assert.DoesNotContain("MoreMoneyWindow", play.Do("show"));
 			Assert.InRange(play.stat.money, 888, 889);
 
 			play.Do("scroll 5");

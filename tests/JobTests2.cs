@@ -58,9 +58,10 @@ public class JobTests2
 			play.stat.lastFriendInviteTick = DateTime.Now.AddHours(-10);
 			play.Do("wait 121");
 			Assert.Equal(2, play.stat.friendInviteAvailable);
-			play.stat.lastFriendInviteTick = DateTime.Now.AddDays(-10);
+			play.stat.lastFriendInviteTick = DateTime.Now.AddSeconds(-(3e6 + 0.95) * 17280);
 			play.Do("wait 61");
 			Assert.Equal(5, play.stat.friendInviteAvailable);
+			Assert.True(play.stat.lastFriendInviteTick < DateTime.Now);
 
 			play.stat.money_sum = 1e5;
 			play.Do("wait 3.1");

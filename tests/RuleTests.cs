@@ -238,6 +238,21 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void WindowShownTwiceClosesOnce()
+	{
+		using (var play = new Play())
+		{
+			var manager = WindowManager.instance;
+			var window = manager.GetWindow<MoreMoneyWindow>();
+			manager.ShowWindow(window);
+			manager.ShowWindow(window);
+			manager.CloseTopmost();
+			Assert.False(WindowManager.AnyWindowShowed());
+			Assert.False(InputManager.disable);
+		}
+	}
+
+	[Fact]
 	public void TutorialLocks()
 	{
 		using (var play = new Play(playTutorial: false))
