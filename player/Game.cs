@@ -15,6 +15,9 @@ public static class Game
 	{
 		Application.persistentDataPath = dataPath;
 		Directory.CreateDirectory(dataPath);
+		// The phone's clock goes on between starts: from the later of the real time and the clock kept here.
+		if (File.Exists(ClockFile))
+			Host.realtime += Math.Max(0, long.Parse(File.ReadAllText(ClockFile)) - Utils.GetCurrentTime());
 		Screen.width = 720;
 		Screen.height = 1280;
 		if (location != null)
@@ -27,8 +30,17 @@ public static class Game
 		Host.Frame();
 	}
 
+	static string ClockFile { get { return Path.Combine(Application.persistentDataPath, "clock.txt"); } }
+
 	// Runs one command line; returns what to print, or null for nothing.
 	public static string Execute(string line)
+	{
+		var output = Command(line);
+		File.WriteAllText(ClockFile, Utils.GetCurrentTime().ToString(CultureInfo.InvariantCulture));
+		return output;
+	}
+
+	static string Command(string line)
 	{
 		var words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0)
@@ -102,7 +114,8 @@ public static class Game
 			Touch(TouchPhase.Ended, point);
 			return true;
 		}
-		var control = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == name && t.GetComponentInParent<WindowBase>() != null).Skip(k - 1).FirstOrDefault();
+		// A window's controls count in the order `show` lists them.
+		var control = UnityEngine.Object.FindObjectsOfType<WindowBase>().SelectMany(w => w.GetComponentsInChildren<Transform>()).Where(t => t.name == name).Skip(k - 1).FirstOrDefault();
 		if (control == null)
 			return false;
 		control.SendMessageUpwards(name);
@@ -172,6 +185,20 @@ public static class Game
 		s.AppendLine("Buttons: " + string.Join(", ", Buttons().Where(b => bottom.Contains(b.name)).Select(b => b.name)));
 		if (game.multiplier > 1)
 			s.AppendLine("Multiplier: x" + game.multiplier);
+		var city = game.cityNode.planes[0].node.GetComponent<SpriteRenderer>().sprite;
+		if (city != null)
+			s.AppendLine("City: " + city.name.Split('/')[2]);
+		var bills = new[] { game.billSample.name + "(Clone)", game.goldBillSample.name + "(Clone)" };
+		var bill = game.content.Cast<Transform>().LastOrDefault(t => bills.Contains(t.name));
+		if (bill != null && bill.name == bills[1])
+			s.AppendLine("Bill: golden");
+		int drops = game.content.GetComponentsInChildren<Rigidbody>().Length;
+		if (drops > 0)
+			s.AppendLine("Drops: " + drops);
+		if (game.mmm_countdown_60s.gameObject.activeSelf)
+			s.AppendLine("Countdown: 60 s");
+		if (game.mmm_countdown_5s.gameObject.activeSelf)
+			s.AppendLine("Countdown: 5 s");
 		var message = GameObject.Find("MessageScreen").GetComponentInChildren<TextMesh>().text;
 		if (message.Length > 0)
 			s.AppendLine("Message: " + message);

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
@@ -17,7 +19,7 @@ public static class Program
 				return Bake();
 			if (args[i] == "--data" && i + 1 < args.Length)
 				data = args[++i];
-			else if (args[i] == "--location" && i + 1 < args.Length)
+			else if (args[i] == "--location" && i + 1 < args.Length && IsLocation(args[i + 1]))
 				location = args[++i];
 			else
 			{
@@ -38,6 +40,14 @@ public static class Program
 		}
 		Game.Execute("quit");
 		return 0;
+	}
+
+	// LAT,LON: two numbers.
+	static bool IsLocation(string value)
+	{
+		var parts = value.Split(',');
+		float number;
+		return parts.Length == 2 && parts.All(p => float.TryParse(p, NumberStyles.Float, CultureInfo.InvariantCulture, out number));
 	}
 
 	static int Bake()

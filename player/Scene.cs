@@ -187,13 +187,16 @@ public static class Scene
 
 	static SafeScreenController BuildSafeScreen(GameObject filler)
 	{
+		// The bar wakes first: the safe screen fills it as soon as it is enabled.
+		var bar = Add<SafeBar>(Obj("safeBar", null, 0, 0, 0));
 		var safe = Add<SafeScreenController>(Obj("safeScreen", null, 0, 0, 3, typeof(SpriteRenderer)));
 		safe.backRenderer = safe.GetComponent<SpriteRenderer>();
 		safe.content = Obj("content", safe.transform, 0, 0, 0).transform;
 		safe.moneyText = Text("moneyText", safe.content, 0, 1f, 0);
 		safe.incomeText = Text("incomeText", safe.content, 0, 0.5f, 0);
 		safe.safeSprite = Sprite("safe", safe.content, 0, 2f, 0).GetComponent<SpriteRenderer>();
-		safe.safeBar = Add<SafeBar>(Obj("safeBar", safe.content, 0, 0, 0));
+		bar.transform.parent = safe.content;
+		safe.safeBar = bar;
 		safe.safeBar.fillerSample = filler;
 		safe.registeredButtons = new List<Button> {
 			Button("grabMoneyButton", safe.content, 0, -1.2f, 0, 3f, 0.8f), Button("increaseSafeButton", safe.content, 0, -2.2f, 0, 3f, 0.8f),

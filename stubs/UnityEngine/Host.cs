@@ -22,9 +22,12 @@ namespace UnityEngine
 		internal static List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
 		internal static List<PendingInvoke> invokes = new List<PendingInvoke>();
 		internal static int loading;
+		static bool paused;
 		static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
 		public static float frameTime = 0.02f;
+		// The phone's real-time clock, in seconds since the start; the host may move it on.
+		public static double realtime;
 		public static Action<string> output = Console.WriteLine;
 		public static List<Exception> exceptions = new List<Exception>();
 
@@ -121,13 +124,19 @@ namespace UnityEngine
 			return behaviours.Where(mb => mb.awoken && mb.gameObject.activeInHierarchy).ToList();
 		}
 
-		// Runs one frame: Start, Update, coroutines, Invokes, physics, then pending destroys.
+		// Runs one frame: Start, Update, coroutines, Invokes, physics, then pending destroys. While the
+		// application is paused (in the background) no frame runs: only the real-time clock moves.
 		public static void Frame()
 		{
+			realtime += frameTime;
+			if (paused)
+			{
+				Input.touches = new Touch[0];
+				return;
+			}
 			Time.frameCount++;
 			Time.deltaTime = frameTime;
 			Time.time += frameTime;
-			Time.realtimeSinceStartup += frameTime;
 			for (int pass = 0; pass < 10; pass++)
 			{
 				var pending = Live().Where(mb => !mb.started && mb.enabled).ToList();
@@ -165,9 +174,10 @@ namespace UnityEngine
 			for (int i = 0; i < frames; i++) Frame();
 		}
 
-		public static void Pause(bool paused)
+		public static void Pause(bool pause)
 		{
-			foreach (var mb in Live().Where(mb => mb.enabled).ToList()) Call(mb, "OnApplicationPause", paused);
+			foreach (var mb in Live().Where(mb => mb.enabled).ToList()) Call(mb, "OnApplicationPause", pause);
+			paused = pause;
 		}
 
 		public static void Quit()
@@ -191,6 +201,7 @@ namespace UnityEngine
 			exceptions.Clear();
 			Time.time = 0;
 			Time.frameCount = 0;
+			paused = false;
 			Input.location = new LocationService();
 			Social.Active = new LocalPlatform();
 		}
@@ -252,7 +263,7 @@ namespace UnityEngine
 	{
 		public static float time;
 		public static float deltaTime;
-		public static float realtimeSinceStartup;
+		public static float realtimeSinceStartup { get { return (float)Host.realtime; } }
 		public static int frameCount;
 	}
 }

@@ -107,7 +107,8 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		// Only text and binary data ship: there is no art, so any other asset loads as null.
+		// Only text and binary data ship: there is no art, so a sprite loads as a blank placeholder named
+		// by its path, and any other asset as null.
 		public static Object Load(string path)
 		{
 			var folder = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
@@ -117,6 +118,6 @@ namespace UnityEngine
 			return file == null ? null : new TextAsset { name = Path.GetFileName(path), bytes = File.ReadAllBytes(file) };
 		}
 
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
+		public static T Load<T>(string path) where T : Object { return typeof(T) == typeof(Sprite) ? new Sprite { name = path } as T : Load(path) as T; }
 	}
 }
