@@ -97,12 +97,12 @@ public class JobTests2
 			play.stat.money_sum = 1e5;
 			play.Do("wait 3.1");
 			Assert.Equal(100, Social.Active.progress["ACHIEVEMENT_GOLD_100K_ID"]);
-			Social.Active.progress.Clear();
+			var reports = Log(play).Split("reported: True").Length;
 			play.Do("wait 3.1");
 			play.Do("quit");
 			play.Start();
 			play.Do("wait 3.1");
-			Assert.Empty(Social.Active.progress);
+			Assert.Equal(reports, Log(play).Split("reported: True").Length);
 
 			UnityEngine.Random.InitState(1);
 			play.Do("swipe 10");

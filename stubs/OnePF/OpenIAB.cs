@@ -1,21 +1,23 @@
 // Stand-in for the OpenIAB (OnePF) billing plugin and its store: prices its own SKUs, takes no payment.
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace OnePF
 {
     public static class OpenIAB
     {
-        static readonly Dictionary<string, string> prices = new Dictionary<string, string>
+        // Prices in RUB, keyed by the item's own name: the part of its store id after the last dot.
+        static readonly Dictionary<string, double> prices = new Dictionary<string, double>
         {
-            { "com.minevex.oligarch2.doublecash", "99.00" },
-            { "com.minevex.oligarch2.doublespeed", "229.00" },
-            { "com.minevex.oligarch2.bigcash", "29.00" },
-            { "com.minevex.oligarch2.mmm", "299.00" },
-            { "com.minevex.oligarch2.cut_a_melon", "149.00" },
-            { "com.minevex.oligarch2.lottery", "79.00" },
-            { "com.minevex.oligarch2.tcgold", "179.00" },
-            { "com.minevex.oligarch2.cell", "59.00" },
-            { "com.minevex.oligarch2.moneypress", "15.00" }
+            { "doublecash", 99 },
+            { "doublespeed", 229 },
+            { "bigcash", 29 },
+            { "mmm", 299 },
+            { "cut_a_melon", 149 },
+            { "lottery", 79 },
+            { "tcgold", 179 },
+            { "cell", 59 },
+            { "moneypress", 15 }
         };
 
         public static void init(Options options)
@@ -27,8 +29,12 @@ namespace OnePF
         {
             List<SkuDetails> details = new List<SkuDetails>();
             foreach (string sku in skus)
-                if (prices.ContainsKey(sku))
-                    details.Add(new SkuDetails { Sku = sku, PriceValue = prices[sku], CurrencyCode = "RUB" });
+            {
+                string name = sku.Substring(sku.LastIndexOf('.') + 1);
+                // The store writes prices as the phone's language writes numbers.
+                if (prices.ContainsKey(name))
+                    details.Add(new SkuDetails { Sku = sku, PriceValue = prices[name].ToString("0.00", CultureInfo.CurrentCulture), CurrencyCode = "RUB" });
+            }
             OpenIABEventManager.queryInventorySucceededEvent?.Invoke(new Inventory(details, new List<Purchase>()));
         }
 

@@ -2,6 +2,7 @@
 // Android bridge. The host feeds touches and the GPS fix, and registers stand-in servers by host name.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -87,7 +88,8 @@ namespace UnityEngine
 		void Authenticate(Action<bool> callback);
 	}
 
-	// Unity's local social platform, used outside the stores: it keeps what is reported.
+	// Unity's local social platform, used outside the stores: it keeps what is reported (a board keeps its
+	// best score) in a file under persistentDataPath, as the player's account keeps it between runs.
 	public class LocalPlatform
 	{
 		class User : ILocalUser
@@ -98,8 +100,35 @@ namespace UnityEngine
 		}
 
 		public ILocalUser localUser = new User();
-		public Dictionary<string, long> scores = new Dictionary<string, long>();
-		public Dictionary<string, double> progress = new Dictionary<string, double>();
+		Dictionary<string, long> keptScores;
+		Dictionary<string, double> keptProgress;
+		string loadedFrom;
+
+		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "Social.txt"); } }
+
+		// Lines "score<TAB>board<TAB>value" and "progress<TAB>achievement<TAB>percent".
+		void Load()
+		{
+			if (loadedFrom == FilePath) return;
+			loadedFrom = FilePath;
+			keptScores = new Dictionary<string, long>();
+			keptProgress = new Dictionary<string, double>();
+			if (!File.Exists(FilePath)) return;
+			foreach (var p in File.ReadAllLines(FilePath).Select(l => l.Split('\t')).Where(p => p.Length == 3))
+				if (p[0] == "score") keptScores[p[1]] = long.Parse(p[2], CultureInfo.InvariantCulture);
+				else keptProgress[p[1]] = double.Parse(p[2], CultureInfo.InvariantCulture);
+		}
+
+		public Dictionary<string, long> scores { get { Load(); return keptScores; } }
+		public Dictionary<string, double> progress { get { Load(); return keptProgress; } }
+
+		internal void Save()
+		{
+			Directory.CreateDirectory(Application.persistentDataPath);
+			File.WriteAllLines(FilePath, scores.Select(p => "score\t" + p.Key + "\t" + p.Value.ToString(CultureInfo.InvariantCulture))
+				.Concat(progress.Select(p => "progress\t" + p.Key + "\t" + p.Value.ToString(CultureInfo.InvariantCulture))));
+		}
+
 		public override string ToString() { return "Local"; }
 	}
 
@@ -110,13 +139,19 @@ namespace UnityEngine
 
 		public static void ReportScore(long score, string board, Action<bool> callback)
 		{
-			Active.scores[board] = score;
+			long best;
+			if (!Active.scores.TryGetValue(board, out best) || score > best)
+			{
+				Active.scores[board] = score;
+				Active.Save();
+			}
 			callback(true);
 		}
 
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
 			Active.progress[achievementID] = progress;
+			Active.Save();
 			callback(true);
 		}
 
