@@ -114,13 +114,19 @@ public static class Game
 			Touch(TouchPhase.Ended, point);
 			return true;
 		}
-		// A window's controls count in the order `show` lists them.
-		var control = UnityEngine.Object.FindObjectsOfType<WindowBase>().SelectMany(w => w.GetComponentsInChildren<Transform>()).Where(t => t.name == name).Skip(k - 1).FirstOrDefault();
+		var control = UnityEngine.Object.FindObjectsOfType<WindowBase>().SelectMany(Controls).Where(t => t.name == name).Skip(k - 1).FirstOrDefault();
 		if (control == null)
 			return false;
 		control.SendMessageUpwards(name);
 		Host.Frame();
 		return true;
+	}
+
+	// A window's controls, as `show` lists them and `tap` counts them: its leaf objects with no behaviour,
+	// named by the message they send upward.
+	static IEnumerable<Transform> Controls(WindowBase window)
+	{
+		return window.GetComponentsInChildren<Transform>().Where(t => t.childCount == 0 && t.GetComponent<Behaviour>() == null);
 	}
 
 	// Drags the open menu's list by whole rows (up shows later rows), with the finger on the rows.
@@ -178,7 +184,7 @@ public static class Game
 		foreach (var window in UnityEngine.Object.FindObjectsOfType<WindowBase>())
 		{
 			var texts = window.GetComponentsInChildren<Text>().Select(t => t.text.Replace("\n", " ")).Where(t => t.Length > 0);
-			var controls = window.GetComponentsInChildren<Transform>().Where(t => t.childCount == 0 && t.GetComponent<Behaviour>() == null).Select(t => t.name);
+			var controls = Controls(window).Select(t => t.name);
 			s.AppendLine("Window " + window.GetType().Name + ": " + string.Join(" | ", texts) + "  [" + string.Join(", ", controls) + "]");
 		}
 		var bottom = new[] { "caseButton", "safeButton", "abacusButton", "toiletButton", "safeScreenButton", "leaderboardButton" };
