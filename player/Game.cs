@@ -178,7 +178,7 @@ public static class Game
 				s.AppendLine(Row(row));
 		}
 		if (game.safeScreen.gameObject.activeSelf)
-			s.AppendLine("Safe: " + game.safeScreen.moneyText.text + ", " + game.safeScreen.incomeText.text + ", bar " + game.safeScreen.safeBar.transform.childCount + "/18");
+			s.AppendLine("Safe: " + game.safeScreen.moneyText.text + ", " + game.safeScreen.incomeText.text + ", bar " + game.safeScreen.safeBar.transform.childCount + "/17");
 		if (game.rateScreen.gameObject.activeSelf)
 			s.AppendLine("Rate us: rateButton, laterButton, neverButton");
 		foreach (var window in UnityEngine.Object.FindObjectsOfType<WindowBase>())

@@ -25,6 +25,7 @@ public class FriendView : TableViewCell {
 
 	private Coroutine loading;
 	private string imgUrl;
+	private Sprite photo;
 
 	private IEnumerator LoadImage(string url)
 	{
@@ -33,7 +34,8 @@ public class FriendView : TableViewCell {
 		yield return www;
 
 		Texture2D texture = www.texture;
-		icon.sprite = Sprite.Create(texture , new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+		if (photo != null) { Destroy(photo.texture); Destroy(photo); }
+		icon.sprite = photo = Sprite.Create(texture , new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 		loading = null;
 	}
 

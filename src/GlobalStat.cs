@@ -783,12 +783,12 @@ public class GlobalStat {
 			break;
 		case "safe":
 			if (safeUpgrades[number].note == "capacity") {
-				bucketSize -= GetUpgradeAmount(number, UpgradeType.Safe);
+				_bucketSize -= GetUpgradeAmount(number, UpgradeType.Safe);
 				if (currentBucket > bucketSize) {
 					currentBucket = bucketSize;
 				}
 			} else {
-				bucketIncome -= GetUpgradeAmount(number, UpgradeType.Safe);
+				_bucketIncome -= GetUpgradeAmount(number, UpgradeType.Safe);
 			}
 			safeUpgradesLevels[number] -= 1;
 			break;
@@ -878,9 +878,9 @@ public class GlobalStat {
 				}
 				SpendMoney(price);
 				if (safeUpgrades[number].note == "capacity") {
-					bucketSize += GetUpgradeAmount(number, UpgradeType.Safe);
+					_bucketSize += GetUpgradeAmount(number, UpgradeType.Safe);
 				} else {
-					bucketIncome += GetUpgradeAmount(number, UpgradeType.Safe);
+					_bucketIncome += GetUpgradeAmount(number, UpgradeType.Safe);
 				}
 				safeUpgradesLevels[number] += 1;
 				AnalyticsController.Instance.UpdateCustomDimensions();

@@ -159,7 +159,7 @@ public class InputManager : MonoBehaviour
 
                 if (lastInputPosition != Input.mousePosition)
                 {
-                    PushEvent(new InputEventDescriptor(InputEventDescriptor.Type.InputChanged,  Input.mousePosition, lastInputPosition - Input.mousePosition));
+                    PushEvent(new InputEventDescriptor(InputEventDescriptor.Type.InputChanged,  Input.mousePosition, Input.mousePosition - lastInputPosition));
                     lastInputPosition = Input.mousePosition;
                 }
             }

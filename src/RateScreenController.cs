@@ -49,6 +49,7 @@ public class RateScreenController : SceneController
 			deltaTime = Time.time - startTime;
 		}
 
+		backRenderer.color = new Color(1,1,1,1);
 		content.localPosition = Vector3.zero;
 	}
 	

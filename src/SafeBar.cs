@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Draws the safe fill as seventeen steps plus one partly faded segment.
+/// Draws the safe fill as up to seventeen segments, the last one partly faded.
 /// </summary>
 public class SafeBar : MonoBehaviour {
 
@@ -53,10 +53,10 @@ public class SafeBar : MonoBehaviour {
         currentRatio = ratio;
         // A ratio of 0.5 gives a count of 8.5: nine segments, with the last at half alpha.
         float count = 17 * currentRatio;
-        int countInt = (int)count;
-        SetFillersQuantity(countInt + 1);
-        if (countInt < count)
-            fillers[fillers.Count - 1].GetComponent<SpriteRenderer>().color = Color.Lerp(new Color(1, 1, 1, 0), Color.white, (count - countInt));
+        int countInt = (int)Mathf.Ceil(count);
+        SetFillersQuantity(countInt);
+        if (countInt > 0)
+            fillers[fillers.Count - 1].GetComponent<SpriteRenderer>().color = Color.Lerp(new Color(1, 1, 1, 0), Color.white, (count - countInt + 1));
     }
 
 }

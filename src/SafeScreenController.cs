@@ -129,6 +129,7 @@ public class SafeScreenController : SceneController
 			deltaTime = Time.time - startTime;
 		}
 		
+		backRenderer.color = new Color(1,1,1,1);
 		content.localPosition = Vector3.zero;
 	}
 	

@@ -62,7 +62,7 @@ public class SuspiciousVKWrapper : MonoBehaviour
 
         Debug.Log("VKSDK(C#) GetProfileInfo " + profileResponse);
         Dictionary<string, object> dict = Json.Deserialize(profileResponse) as Dictionary<string, object>;
-        Dictionary<string, object> resp = (dict["response"] as List<object>)[0] as Dictionary<string, object>;
+        Dictionary<string, object> resp = dict.ContainsKey("response") ? (dict["response"] as List<object>)[0] as Dictionary<string, object> : new Dictionary<string, object>();
         test.vkId = GetSafeKey(resp, "id");
         test.firstName = GetSafeKey(resp, "first_name");
         test.lastName = GetSafeKey(resp, "last_name");
@@ -95,7 +95,7 @@ public class SuspiciousVKWrapper : MonoBehaviour
             if (profileResponse.Contains("bdate"))
             {
 
-                string year = resp["bdate"].ToString().Split('.').Last();
+                string year = resp["bdate"].ToString().Split('.').ElementAtOrDefault(2);
                 test.age = DateTime.Now.Year - int.Parse(year);
             }
         }
@@ -131,6 +131,7 @@ public class SuspiciousVKWrapper : MonoBehaviour
         if (response.StartsWith("error") || response.StartsWith("timeout"))
         {
             this.Invoke("GetUserProfile", 4);
+            loginResponse = response;
         }
         else
         {
@@ -216,7 +217,7 @@ public class SuspiciousVKWrapper : MonoBehaviour
 
             Debug.Log("LogIn response: " + loginResponse);
 
-            callback(!loginResponse.Contains("error"));
+            callback(!loginResponse.Contains("error") && !loginResponse.Contains("timeout"));
         }
         else
         {
@@ -304,6 +305,7 @@ public class SuspiciousVKWrapper : MonoBehaviour
         else
         {
             Debug.Log("Friend " + friend.id + " is already invited;");
+            callback.Invoke(false);
         }
     }
 

@@ -55,6 +55,7 @@ public class GeneralMenu : SceneController
     private Vector3 gripMenuPosition;
     private Vector2 lastInputPosition;
     private Camera mainCamera;
+    private Coroutine entriesMove;
 
     void InputHandler(InputEventDescriptor inputEvent)
     {
@@ -67,6 +68,8 @@ public class GeneralMenu : SceneController
                     if (currentEntries.childCount < 5)
                         return;
                     scrolling = true;
+                    if (entriesMove != null)
+                        StopCoroutine(entriesMove);
                     scrollGrip = mainCamera.ScreenToWorldPoint(inputEvent.inputPosition);
                     lastInputPosition = scrollGrip;
                     gripMenuPosition = currentEntries.localPosition;
@@ -105,15 +108,15 @@ public class GeneralMenu : SceneController
         var maxEntries = 0.6f + (currentEntries.childCount - 5) * 0.9f + 1f;
         if (entriesPos.y < 0)
         {
-            StartCoroutine(MoveEntriesCoroutine(new Vector3(0, -0, 0)));
+            entriesMove = StartCoroutine(MoveEntriesCoroutine(new Vector3(0, -0, 0)));
         }
         else if (entriesPos.y > maxEntries)
         {
-            StartCoroutine(MoveEntriesCoroutine(new Vector3(entriesPos.x, maxEntries, entriesPos.z)));
+            entriesMove = StartCoroutine(MoveEntriesCoroutine(new Vector3(entriesPos.x, maxEntries, entriesPos.z)));
         }
-        else if (inertia > 0)
+        else if (inertia != 0)
         {
-            StartCoroutine(MoveEntriesInertiaCoroutine(inertia));
+            entriesMove = StartCoroutine(MoveEntriesInertiaCoroutine(inertia));
         }
     }
 

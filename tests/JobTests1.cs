@@ -205,7 +205,7 @@ public class JobTests1
 			play.Do("wait 180");
 			play.Do("tap safeScreenButton");
 			play.Do("wait 1");
-			Assert.Contains("Safe: &10 / &50, &200 / " + L("hour") + ", bar 4/18", play.Do("show"));
+			Assert.Contains("Safe: &10 / &50, &200 / " + L("hour") + ", bar 4/17", play.Do("show"));
 			double money = play.stat.money;
 			play.Do("tap grabMoneyButton");
 			Assert.InRange(play.stat.money - money, 10, 11);
@@ -220,6 +220,10 @@ public class JobTests1
 			var screen = play.Do("show");
 			Assert.DoesNotContain("Safe:", screen);
 			Assert.Contains("Menu: " + L("head_safe"), screen);
+			// with the bank cell the bonus scales the whole safe once
+			play.stat.cell = 1;
+			play.Do("tap su_1");
+			Assert.Equal((50 + 1500) * 1.3, play.stat.bucketSize, 3);
 			Assert.Empty(Host.exceptions);
 		}
 	}

@@ -42,6 +42,7 @@ public class JobTests2
 			Assert.Equal(2160, play.stat.money_inc_join_group);
 
 			Assert.Contains("Window InviteFriendsWindow: Milena Zaborskaya | Varvara Pelmenova | Yaroslava Gribanova  [", Shop(play, "inviteFriendVK"));
+			var photos = UnityEngine.Object.FindObjectsOfType<FriendView>().Select(f => f.icon.sprite).ToArray();
 			Assert.Null(play.Do("tap Invite 1"));
 			play.Do("wait 1");
 			Assert.Equal(new[] { "418300112" }, play.stat.invitedVkIDs);
@@ -49,6 +50,8 @@ public class JobTests2
 			Assert.Equal(216, play.stat.money_inc_invite_friends);
 			Assert.Contains("GameAnalytics: design vk:friends_invited = 1", Log(play));
 			Assert.Contains("Window InviteFriendsWindow: Varvara Pelmenova | Yaroslava Gribanova  [", Shop(play, "inviteFriendVK"));
+			// the two reused cells let their old photos go
+			Assert.Equal(2, photos.Count(p => p == null));
 			play.Do("tap CloseTopmost");
 
 			play.stat.friendInviteAvailable = 0;
@@ -79,11 +82,30 @@ public class JobTests2
 
 			Shop(play, "loginVK");
 			Assert.False(vk.IsLoggedIn());
+			SuspiciousVKWrapper.instance.GetProfileInfo(p => profile = p);
+			play.Do("wait 0.1");
+			Assert.Equal("", profile.vkId);
 			Shop(play, "loginVK");
 			Assert.True(vk.IsLoggedIn());
 			Assert.Equal(1080, play.stat.money_inc_login_vk);
+
+			SuspiciousVKWrapper.instance.tokenActivityClass = new AndroidJavaClass(typeof(VkTimeoutHiddenYear).FullName);
+			bool? logged = null;
+			SuspiciousVKWrapper.instance.LogIn(ok => logged = ok);
+			SuspiciousVKWrapper.instance.GetProfileInfo(p => profile = p);
+			play.Do("wait 0.1");
+			Assert.False(logged);
+			Assert.Equal(0, profile.age);
 			Assert.Empty(Host.exceptions);
 		}
+	}
+
+	// The VK plugin when a login times out and the profile hides the birth year.
+	public static class VkTimeoutHiddenYear
+	{
+		public static bool IsLoggedIn() { return false; }
+		public static void Login() { GameObject.Find("SuspiciousVKWrapper").SendMessage("LogInResponse", "timeout"); }
+		public static void GetUserProfile() { GameObject.Find("SuspiciousVKWrapper").SendMessage("ProfileResponse", "{\"response\":[{\"id\":1,\"bdate\":\"12.4\"}]}"); }
 	}
 
 	[Fact]

@@ -171,8 +171,12 @@ public class RuleTests
 		Host.Frame();
 		Assert.Equal(4, alphas().Length);
 		Assert.Equal(0.4f, alphas()[3], 3);
+		bar.SetRatio(0.99f);
 		bar.SetRatio(1);
-		Assert.Equal(Enumerable.Repeat(1f, 18), alphas());
+		Assert.Equal(Enumerable.Repeat(1f, 17), alphas());
+		bar.SetRatio(0);
+		Host.Frame();
+		Assert.Empty(alphas());
 		Host.Clear();
 	}
 
