@@ -33,7 +33,7 @@ public class AchievementController : MonoBehaviour
 		WhenAuthenticated(Social.ShowAchievementsUI);
 	}
 
-	public void ShowLiderboards()
+	public void ShowLeaderboards()
 	{
 		WhenAuthenticated(Social.ShowLeaderboardUI);
 	}

@@ -57,7 +57,7 @@ public class AnalyticsController : MonoBehaviour
 		GameAnalytics.SetCustomId(userName);
 	}
 
-	public void FriendInvetedChanged()
+	public void FriendInvitedChanged()
 	{
 		GameAnalytics.NewDesignEvent("vk:friends_invited", GlobalStat.inst.totalFriendsInvited);
 	}

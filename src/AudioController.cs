@@ -89,8 +89,8 @@ public class AudioController : MonoBehaviour
     public void PlayWooshSound()
     {
         if (!GlobalStat.inst.soundEnabled) return;
-        int randomWooschSound = UnityEngine.Random.Range(0, wooshSounds.Length);
-        AudioSource.PlayClipAtPoint(wooshSounds[randomWooschSound], Vector3.zero);
+        int randomWooshSound = UnityEngine.Random.Range(0, wooshSounds.Length);
+        AudioSource.PlayClipAtPoint(wooshSounds[randomWooshSound], Vector3.zero);
     }
 
     public void PlayMultiplierSound()

@@ -82,11 +82,11 @@ public class CountryFinder : MonoBehaviour {
 		string countryCode = null;
 		bool countryFound = false;
 		// Loops through the xml document with a variable to stop when the current address is a country
-		foreach(XmlNode eachAdressComponent in reverseGeocodeResult.GetElementsByTagName("result").Item(0).ChildNodes){
+		foreach(XmlNode eachAddressComponent in reverseGeocodeResult.GetElementsByTagName("result").Item(0).ChildNodes){
 			// Checks if we reached the address component tag
-			if(eachAdressComponent.Name == "address_component"){
+			if(eachAddressComponent.Name == "address_component"){
 				// If so, we gather the information inside and loop through all of it.
-				foreach(XmlNode eachAddressAttribute in eachAdressComponent.ChildNodes){
+				foreach(XmlNode eachAddressAttribute in eachAddressComponent.ChildNodes){
 					// Everytime we find the code (signaled by short_name), 
 					// we store it in the countryCode variable
 					if(eachAddressAttribute.Name == "short_name"){

@@ -277,7 +277,7 @@ public class GameController : SceneController {
         cityNode.SetCityLevel(GlobalStat.inst.currentCityLevel);
     }
 
-    public void UpdadeCity() {
+    public void UpdateCity() {
         cityNode.SetCityLevel(GlobalStat.inst.currentCityLevel);
     }
 

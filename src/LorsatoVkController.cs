@@ -113,12 +113,12 @@ public class LorsatoVkController : MonoBehaviour
 
 			GlobalStat.inst.friendInviteAvailable--;
 			GlobalStat.inst.totalFriendsInvited++;
-			AnalyticsController.Instance.FriendInvetedChanged();
+			AnalyticsController.Instance.FriendInvitedChanged();
 
-			var adition = GlobalStat.inst.GetFriendReward();
-			GlobalStat.inst.AddMoney(adition);
-			GlobalStat.inst.money_inc_invite_friends += adition;
-			MessageScreen.ShowTextMessage(String.Format(LocalizationManager.GetString("vk_invite_reward_template"), adition));
+			var addition = GlobalStat.inst.GetFriendReward();
+			GlobalStat.inst.AddMoney(addition);
+			GlobalStat.inst.money_inc_invite_friends += addition;
+			MessageScreen.ShowTextMessage(String.Format(LocalizationManager.GetString("vk_invite_reward_template"), addition));
 			if (GeneralMenu.generalMenuInstance != null)
 			{
 				GeneralMenu.generalMenuInstance.UpdateEntries();

@@ -6,18 +6,18 @@ public class PersistentData
 {
     const int saveCount = 8;
 
-    public static T Load<T>(string filePrefix, bool isConcreateName = false) where T : class
+    public static T Load<T>(string filePrefix, bool isConcreteName = false) where T : class
     {
         int saveId = PlayerPrefs.GetInt("last_save_" + filePrefix, 0);
         T loaded = null;
 
-        for (int i = 0; i < (isConcreateName ? 1 : saveCount); ++i)
+        for (int i = 0; i < (isConcreteName ? 1 : saveCount); ++i)
         {
             if (saveId - i < 0)
                 break;
 
             string full_path;
-            if (isConcreateName)
+            if (isConcreteName)
                 full_path = Application.persistentDataPath + "/" + filePrefix + ".dat";
             else
                 full_path = GetFilePath(filePrefix, saveId - i);

@@ -247,7 +247,7 @@ public class GeneralMenu : SceneController
                     AchievementController.inst.ShowAchievements();
                     break;
                 case "liderboards":
-                    AchievementController.inst.ShowLiderboards();
+                    AchievementController.inst.ShowLeaderboards();
                     break;
                 case "lotsOfMoney":
                     if (GlobalStat.inst.CheckPurchase())
@@ -363,7 +363,7 @@ public class GeneralMenu : SceneController
                         {
                             GameController.instance.UpdateHolder();
                             GameController.instance.UpdateBill();
-                            GameController.instance.UpdadeCity();
+                            GameController.instance.UpdateCity();
                         }
                         UpdateEntries();
                         {
