@@ -235,14 +235,13 @@ public class GameController : SceneController {
     public void UpdateHolder() {
         var num = GlobalStat.inst.currentHolderNumber >= 19 ? 19 : GlobalStat.inst.currentHolderNumber;
         var name = num.ToString() + "_" + Utils.GetNumberRepresentation(GlobalStat.inst.GetCurrentBillSize()).ToLower();
-        Sprite asd = Resources.Load<Sprite>("Textures/MoneyHolders/" + name);
-        holder.sprite = asd;
+        holder.sprite = Resources.Load<Sprite>("Textures/MoneyHolders/" + name);
     }
 
     public void UpdateBill() {
         var num = Mathf.Clamp(GlobalStat.inst.GetBillNumber(), 0, GlobalStat.billNames.Length - 1);
-        var langs = GlobalStat.billNames[num].Split('_');
-        billDefault = Resources.Load<Sprite>("Textures/money/default" + langs[0] + "/" + langs[1] + "-" + langs[0]);
+        var parts = GlobalStat.billNames[num].Split('_');
+        billDefault = Resources.Load<Sprite>("Textures/money/default" + parts[0] + "/" + parts[1] + "-" + parts[0]);
         packSprite.UpdateSprite(billDefault);
 
         billSample.GetComponent<SpriteRenderer>().sprite = billDefault;
@@ -256,8 +255,8 @@ public class GameController : SceneController {
         }
         billInstance.transform.localPosition = Constants.defaultBillPosition;
 
-        dropSample0.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Textures/money/drop" + langs[0] + "/" + langs[1] + "-1");
-        dropSample1.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Textures/money/drop" + langs[0] + "/" + langs[1] + "-2");
+        dropSample0.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Textures/money/drop" + parts[0] + "/" + parts[1] + "-1");
+        dropSample1.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Textures/money/drop" + parts[0] + "/" + parts[1] + "-2");
     }
     public void SetGoldBill() {
         if (billInstance)
@@ -485,21 +484,21 @@ public class GameController : SceneController {
             double curIncome = GlobalStat.inst.passiveIncome * Constants.passiveIncomeInterval;
                 GlobalStat.inst.AddMoney(curIncome);
                 GlobalStat.inst.money_inc_passive += curIncome;
-                double cii = GlobalStat.inst.just_passiveIncome * Constants.passiveIncomeInterval;
-                double prew = cii;
-                GlobalStat.inst.money_inc_passive_row += cii;
-                cii = Mathf.Pow(2f, GlobalStat.inst.ads_revenue_end_time_list.Count) * cii;
-                GlobalStat.inst.money_inc_from_ads += cii - prew;
-                prew = cii;
-                cii = Mathf.Pow(2f, GlobalStat.inst.double_revenue_end_time_list.Count) * cii;
-                GlobalStat.inst.money_inc_from_double_revenue += cii - prew;
-                prew = cii;
-                cii = prew * Mathf.Pow(20f, GlobalStat.inst.twenty_revenue_end_time_list.Count);
-                GlobalStat.inst.money_inc_mmm += cii - prew;
-                prew = cii;
-                cii = prew * Mathf.Pow(1.3f, GlobalStat.inst.mall);
-                GlobalStat.inst.money_inc_mall += cii - prew;
-                prew = cii;
+                double income = GlobalStat.inst.just_passiveIncome * Constants.passiveIncomeInterval;
+                double prev = income;
+                GlobalStat.inst.money_inc_passive_row += income;
+                income = Mathf.Pow(2f, GlobalStat.inst.ads_revenue_end_time_list.Count) * income;
+                GlobalStat.inst.money_inc_from_ads += income - prev;
+                prev = income;
+                income = Mathf.Pow(2f, GlobalStat.inst.double_revenue_end_time_list.Count) * income;
+                GlobalStat.inst.money_inc_from_double_revenue += income - prev;
+                prev = income;
+                income = prev * Mathf.Pow(20f, GlobalStat.inst.twenty_revenue_end_time_list.Count);
+                GlobalStat.inst.money_inc_mmm += income - prev;
+                prev = income;
+                income = prev * Mathf.Pow(1.3f, GlobalStat.inst.mall);
+                GlobalStat.inst.money_inc_mall += income - prev;
+                prev = income;
             
             moneyCounter.UpdateCounter();
         }
@@ -787,9 +786,9 @@ public class GameController : SceneController {
                 return;
         }
         content = Instantiate(content) as GameObject;
-        PopMult popText = content.GetComponent<PopMult>();
-        popText.transform.position = new Vector3(UnityEngine.Random.Range(-1.6f, 1.6f), UnityEngine.Random.Range(-2f, 1.2f), 4.5f);
-        popText.Init(1f);
+        PopMult popMult = content.GetComponent<PopMult>();
+        popMult.transform.position = new Vector3(UnityEngine.Random.Range(-1.6f, 1.6f), UnityEngine.Random.Range(-2f, 1.2f), 4.5f);
+        popMult.Init(1f);
     }
 
     IEnumerator SendMoneyCoroutine(Transform moneyTransform, float gripDelta) {

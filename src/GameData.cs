@@ -26,7 +26,7 @@ public static class GameDataInit{
     public static float B_= 1000000000f;
 
 	public static void Init (this GameData data){
-        UpgradeDescriptor[] pas_up = new UpgradeDescriptor[]{   
+        UpgradeDescriptor[] passiveUpgrades = new UpgradeDescriptor[]{   
 			new UpgradeDescriptor("Сигареты штучно", 80, 1).SetStringID("pu_sigarety"),//sig
             new UpgradeDescriptor("Расклейка объяв", 400, 2).SetStringID("pu_advertsing"),//adv
             new UpgradeDescriptor("Газява \"На районе\"", 1.60f*K_, 3).SetStringID("pu_gazirovka"),//gaz
@@ -55,9 +55,9 @@ public static class GameDataInit{
             new UpgradeDescriptor("Кинозал \"Фап-фап\"", 70f*B_*B_, 29.2f*M_*B_).SetStringID("pu_movie"),//mov
             new UpgradeDescriptor("Авторынок \"Без пробега\"", 1.55f*K_*B_*B_, 70.7f*M_*B_).SetStringID("pu_autorynok")//aut
         };
-        data.passiveUpgrades = pas_up;
+        data.passiveUpgrades = passiveUpgrades;
         
-        UpgradeDescriptor[] sec_up = new UpgradeDescriptor[]{
+        UpgradeDescriptor[] safeUpgrades = new UpgradeDescriptor[]{
 
 			new UpgradeDescriptor("Бабки у подъезда", 400, 200).SetStringID("su_babki"),//bab
             new UpgradeDescriptor("Пацаны с района", 600, 1.5f*K_).SetNote("capacity").SetStringID("su_patsany"),//pat
@@ -85,9 +85,9 @@ public static class GameDataInit{
             new UpgradeDescriptor("Президент", 5f*M_*B_*B_, 900f*B_*B_).SetNote("capacity").SetStringID("su_president")//pre
         };
 
-        data.safeUpgrades = sec_up;
+        data.safeUpgrades = safeUpgrades;
 
-        UpgradeDescriptor[] aut_up = new UpgradeDescriptor[]{
+        UpgradeDescriptor[] billUpgrades = new UpgradeDescriptor[]{
 
 			new UpgradeDescriptor("СТО \"Небитый-некрашеный\"", 100, 1).SetStringID("bu_sto"),//sto
 		    new UpgradeDescriptor("Газельки").AddPriceLevel(3.41f*K_).AddAmountLevel(10).SetStringID("bu_gaz"),//gaz
@@ -115,9 +115,9 @@ public static class GameDataInit{
 		    new UpgradeDescriptor("Космодром", 226f*B_*B_*B_, 100f*K_*B_*B_).SetStringID("bu_space")//spa
 
         };
-        data.billUpgrades = aut_up;
+        data.billUpgrades = billUpgrades;
 
-        UpgradeDescriptor[] pay_up = new UpgradeDescriptor[]{
+        UpgradeDescriptor[] payUpgrades = new UpgradeDescriptor[]{
             
             new UpgradeDescriptor("Удвоить баланс налички").SetStringID("do_doublecash"),
             new UpgradeDescriptor("Удвоить скорость заработка").SetStringID("do_doublerevenue"),
@@ -129,13 +129,13 @@ public static class GameDataInit{
             new UpgradeDescriptor("Просмотр видеоролика (удвоить скорость заработка на 24 часа)").SetStringID("do_watchvideo")
 
         };
-        data.payUpgrades = pay_up;
+        data.payUpgrades = payUpgrades;
 
-        string[] ach_ids = new string[]{"gold_100k", "gold_250k", "gold_500k", "gold_750k", "gold_1m", "gold_10m", "gold_100m", "gold_1b", "gold_10b", "gold_100b", "gold_100kb",
+        string[] achievementIds = new string[]{"gold_100k", "gold_250k", "gold_500k", "gold_750k", "gold_1m", "gold_10m", "gold_100m", "gold_1b", "gold_10b", "gold_100b", "gold_100kb",
             "goldennote_1", "goldennote_7", "goldennote_15", "goldennote_60", "goldennote_120", "goldennote_200", "goldennote_350", "goldennote_500", "goldennote_700", "goldennote_1000", "goldennote_1500", "goldennote_3000",
             "swipe", "case", "eachItemInCategory", "allItemsSwipe", "allItemsPassiveIncome", "allItemsCase"};
         data.achievements = new SerializableDictionary<string, AchievementDescription>();
-        foreach (string id in ach_ids)
+        foreach (string id in achievementIds)
             data.achievements.Add(id, NewAchievement(id));
         
         return;
@@ -149,9 +149,9 @@ public static class GameDataInit{
 
     public static void Init(this GameData data, string datapath){
 
-        List<UpgradeDescriptor> pas_up = new List<UpgradeDescriptor>();
-        List<UpgradeDescriptor> aut_up = new List<UpgradeDescriptor>();
-        List<UpgradeDescriptor> sec_up = new List<UpgradeDescriptor>();
+        List<UpgradeDescriptor> passiveUpgrades = new List<UpgradeDescriptor>();
+        List<UpgradeDescriptor> billUpgrades = new List<UpgradeDescriptor>();
+        List<UpgradeDescriptor> safeUpgrades = new List<UpgradeDescriptor>();
 
         TextAsset bindata = Resources.Load(datapath) as TextAsset;
         StringReader reader = new StringReader(bindata.text);
@@ -159,29 +159,29 @@ public static class GameDataInit{
         string line;
         while ((line = reader.ReadLine()) != null)
         {
-            string[] datastring = line.Split("\t".ToCharArray());
-            if (datastring[0]=="stringID" || datastring[0]==string.Empty || datastring[0]==null)
+            string[] fields = line.Split("\t".ToCharArray());
+            if (fields[0]=="stringID" || fields[0]==string.Empty || fields[0]==null)
                 continue;
 
-            string[] id_type = datastring[0].Split("_".ToCharArray());
-            UpgradeDescriptor tmp = new UpgradeDescriptor();
+            string[] id_type = fields[0].Split("_".ToCharArray());
+            UpgradeDescriptor upgrade = new UpgradeDescriptor();
 
-            tmp.stringID = datastring[0];
-            tmp.name = datastring[1];
-            tmp.AddPriceLevel(double.Parse(datastring[2]));
-            tmp.AddAmountLevel(double.Parse(datastring[3]));
+            upgrade.stringID = fields[0];
+            upgrade.name = fields[1];
+            upgrade.AddPriceLevel(double.Parse(fields[2]));
+            upgrade.AddAmountLevel(double.Parse(fields[3]));
 
             switch (id_type[0])
             {
                 case "pu":
-                    pas_up.Add(tmp);
+                    passiveUpgrades.Add(upgrade);
                     break;
                 case "bu":
-                    aut_up.Add(tmp);
+                    billUpgrades.Add(upgrade);
                     break;
                 case "su":
-                    tmp.note = "capacity";
-                    sec_up.Add(tmp);
+                    upgrade.note = "capacity";
+                    safeUpgrades.Add(upgrade);
                     break;
                 default:
                     break;
@@ -189,9 +189,9 @@ public static class GameDataInit{
             }
         }
 
-        data.passiveUpgrades = pas_up.ToArray();
-        data.billUpgrades = aut_up.ToArray();
-        data.safeUpgrades = sec_up.ToArray();
+        data.passiveUpgrades = passiveUpgrades.ToArray();
+        data.billUpgrades = billUpgrades.ToArray();
+        data.safeUpgrades = safeUpgrades.ToArray();
 
     }
 

@@ -922,23 +922,23 @@ public class GlobalStat {
 
 	public bool AllBuyed(UpgradeType upg_type)
 	{
-		int[] upg = billUpgradesLevels;
+		int[] levels = billUpgradesLevels;
 		switch(upg_type)
 		{
 		case UpgradeType.Bill:
-			upg = billUpgradesLevels;
+			levels = billUpgradesLevels;
 			break;
 		case UpgradeType.Passive:
-			upg = passiveUpgradesLevels;
+			levels = passiveUpgradesLevels;
 			break;
 		case UpgradeType.Safe:
-			upg = safeUpgradesLevels;
+			levels = safeUpgradesLevels;
 			break;
 		}
 		int k = 1;
-		if(upg!=null)
+		if(levels!=null)
 		{
-			foreach(int j in upg)
+			foreach(int j in levels)
 			{
 				k *= (j > 0) ? 1 : 0;
 			}

@@ -136,9 +136,9 @@ public class PurchaseEntry : MonoBehaviour
 				entryName.text = Utils.FormatString(vkInvite, 15);
 				GetComponent<Button>().Enable();
 			} else {
-				string nvkInvite = LocalizationManager.GetString ("do_invitefriend");
+				string vkInvite = LocalizationManager.GetString ("do_invitefriend");
 				description.text = " (" + LocalizationManager.GetString ("misc_get") + " &" + Utils.GetNumberRepresentation (GlobalStat.inst.GetFriendReward ()) + ")";
-				entryName.text = Utils.FormatString(nvkInvite, 15);
+				entryName.text = Utils.FormatString(vkInvite, 15);
 				price.text = LocalizationManager.GetString ("invite");
 				GetComponent<Button>().Disable();
 			}
@@ -195,7 +195,7 @@ public class PurchaseEntry : MonoBehaviour
 		case "watchVideo":
 			entryName.text = Utils.FormatString (LocalizationManager.GetString ("do_watchvideo"), 18);
 			description.text = Utils.FormatString (LocalizationManager.GetString ("do_watchvideodescr"), 18);
-			if ((GlobalStat.inst.doubleEarning)) {
+			if (GlobalStat.inst.doubleEarning) {
 				GetComponent<Button> ().Disable ();
 			} else {
 				GetComponent<Button> ().Enable ();
@@ -220,9 +220,9 @@ public class PurchaseEntry : MonoBehaviour
 			SetNumber(8);
 			break;
 		case "cutaMelon":
-			string s3 = LocalizationManager.GetString ("do_cutamelon");
+			s = LocalizationManager.GetString ("do_cutamelon");
 			description.text = "(" + LocalizationManager.GetString ("misc_get") + " &" + Utils.GetNumberRepresentation (GlobalStat.inst.GetBequestReward () * 20) + ")";
-			entryName.text = Utils.FormatString (s3, 28);
+			entryName.text = Utils.FormatString (s, 28);
 			price.text = LorsatoOpenIABManager.GetPrice ("com.minevex.oligarch2.cut_a_melon");
 			SetNumber(9);
 			break;
@@ -291,41 +291,41 @@ public class PurchaseEntry : MonoBehaviour
 			SetNumber(11);
 			break;
 		default:
-			// For example, "su_2" selects Safe upgrade 2. Without an underscore, n[1] throws
+			// For example, "su_2" selects Safe upgrade 2. Without an underscore, parts[1] throws
 			// IndexOutOfRangeException. A non-numeric index throws FormatException. An unknown
 			// prefix still shows level 0.
-			string[] n = name.Split (new char[] { '_' });
-			int up = Int32.Parse (n [1]);
+			string[] parts = name.Split (new char[] { '_' });
+			int number = Int32.Parse (parts [1]);
 			int level = 0;
-			switch (n [0]) {
+			switch (parts [0]) {
 			case "pu":
-				level = GlobalStat.inst.GetUpgradeLevel(up, GlobalStat.UpgradeType.Passive);
-				price.text = Utils.GetNumberRepresentation (GlobalStat.inst.GetUpgradePrice (up, GlobalStat.UpgradeType.Passive));
+				level = GlobalStat.inst.GetUpgradeLevel(number, GlobalStat.UpgradeType.Passive);
+				price.text = Utils.GetNumberRepresentation (GlobalStat.inst.GetUpgradePrice (number, GlobalStat.UpgradeType.Passive));
 				// The row is enabled once money reaches the price minus 20 bequest rewards, which
 				// is the melon pack amount. A price of 50000 with a bequest of 1000 enables it
 				// from 30000.
-				if ((GlobalStat.inst.money) >= (GlobalStat.inst.GetUpgradePrice (up, GlobalStat.UpgradeType.Passive) - GlobalStat.inst.GetBequestReward () * 20)) {
+				if ((GlobalStat.inst.money) >= (GlobalStat.inst.GetUpgradePrice (number, GlobalStat.UpgradeType.Passive) - GlobalStat.inst.GetBequestReward () * 20)) {
 					GetComponent<Button> ().Enable ();
 				}else {
 					GetComponent<Button> ().Disable ();
 				}
 				break;
 			case "su":
-				level = GlobalStat.inst.GetUpgradeLevel(up, GlobalStat.UpgradeType.Safe);
-				price.text = Utils.GetNumberRepresentation (GlobalStat.inst.GetUpgradePrice (up, GlobalStat.UpgradeType.Safe));
-				if ((GlobalStat.inst.money) >= (GlobalStat.inst.GetUpgradePrice (up, GlobalStat.UpgradeType.Safe) - GlobalStat.inst.GetBequestReward () * 20)) {
+				level = GlobalStat.inst.GetUpgradeLevel(number, GlobalStat.UpgradeType.Safe);
+				price.text = Utils.GetNumberRepresentation (GlobalStat.inst.GetUpgradePrice (number, GlobalStat.UpgradeType.Safe));
+				if ((GlobalStat.inst.money) >= (GlobalStat.inst.GetUpgradePrice (number, GlobalStat.UpgradeType.Safe) - GlobalStat.inst.GetBequestReward () * 20)) {
 					GetComponent<Button> ().Enable ();
 				} else {
 					GetComponent<Button> ().Disable ();
 				}
 				break;
 			case "bu":
-				level = GlobalStat.inst.GetUpgradeLevel(up, GlobalStat.UpgradeType.Bill);
-				price.text = Utils.GetNumberRepresentation (GlobalStat.inst.GetUpgradePrice (up, GlobalStat.UpgradeType.Bill));
-				profit.text = Utils.GetNumberRepresentation (GlobalStat.inst.GetUpgradeAmount (up, GlobalStat.UpgradeType.Bill));
+				level = GlobalStat.inst.GetUpgradeLevel(number, GlobalStat.UpgradeType.Bill);
+				price.text = Utils.GetNumberRepresentation (GlobalStat.inst.GetUpgradePrice (number, GlobalStat.UpgradeType.Bill));
+				profit.text = Utils.GetNumberRepresentation (GlobalStat.inst.GetUpgradeAmount (number, GlobalStat.UpgradeType.Bill));
 
 				// Only the current bill upgrade can be bought; the others stay disabled.
-				if (up == GlobalStat.inst.GetCurrentBillUpgrade())
+				if (number == GlobalStat.inst.GetCurrentBillUpgrade())
 				{
 					GetComponent<Button>().Enable();
 				}

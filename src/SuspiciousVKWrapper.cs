@@ -46,11 +46,11 @@ public class SuspiciousVKWrapper : MonoBehaviour
 
     public IEnumerator GetProfileInfoCo(Action<VKProfileInfo> callback)
     {
-        VKProfileInfo test = new VKProfileInfo();
-        test.country = "";
-        test.age = 0;
-        test.firstName = "";
-        test.lastName = "";
+        VKProfileInfo profile = new VKProfileInfo();
+        profile.country = "";
+        profile.age = 0;
+        profile.firstName = "";
+        profile.lastName = "";
 
         profileResponse = null;
         tokenActivityClass.CallStatic("GetUserProfile");
@@ -63,20 +63,20 @@ public class SuspiciousVKWrapper : MonoBehaviour
         Debug.Log("VKSDK(C#) GetProfileInfo " + profileResponse);
         Dictionary<string, object> dict = Json.Deserialize(profileResponse) as Dictionary<string, object>;
         Dictionary<string, object> resp = dict.ContainsKey("response") ? (dict["response"] as List<object>)[0] as Dictionary<string, object> : new Dictionary<string, object>();
-        test.vkId = GetSafeKey(resp, "id");
-        test.firstName = GetSafeKey(resp, "first_name");
-        test.lastName = GetSafeKey(resp, "last_name");
+        profile.vkId = GetSafeKey(resp, "id");
+        profile.firstName = GetSafeKey(resp, "first_name");
+        profile.lastName = GetSafeKey(resp, "last_name");
         string gender = GetSafeKey(resp, "sex");
         switch (gender)
         {
             case "1":
-                test.gender = VKProfileInfo.Gender.Female;
+                profile.gender = VKProfileInfo.Gender.Female;
                 break;
             case "2":
-                test.gender = VKProfileInfo.Gender.Male;
+                profile.gender = VKProfileInfo.Gender.Male;
                 break;
             default:
-                test.gender = VKProfileInfo.Gender.Unknown;
+                profile.gender = VKProfileInfo.Gender.Unknown;
                 break;
         }
 
@@ -85,7 +85,7 @@ public class SuspiciousVKWrapper : MonoBehaviour
             Dictionary<string, object> country = resp["country"] as Dictionary<string, object>;
             if (country != null && country.ContainsKey("title"))
             {
-                test.country = country["title"] as string;
+                profile.country = country["title"] as string;
             }
         }
 
@@ -96,14 +96,14 @@ public class SuspiciousVKWrapper : MonoBehaviour
             {
 
                 string year = resp["bdate"].ToString().Split('.').ElementAtOrDefault(2);
-                test.age = DateTime.Now.Year - int.Parse(year);
+                profile.age = DateTime.Now.Year - int.Parse(year);
             }
         }
         catch (Exception) { }
 
-        Debug.Log("VKSDK(C#) Parsed GetProfileInfo " + test.firstName + " " + test.lastName + " " + test.country +
-                  " " + test.age);
-        callback(test);
+        Debug.Log("VKSDK(C#) Parsed GetProfileInfo " + profile.firstName + " " + profile.lastName + " " + profile.country +
+                  " " + profile.age);
+        callback(profile);
     }
 
     public void Awake()
@@ -235,11 +235,11 @@ public class SuspiciousVKWrapper : MonoBehaviour
 
         JoinGroup("YOUR_VK_GROUP_ID", (res) => { Debug.Log("VKSDK(C#) JOIN GROUP responded " + res); });
         var data = GlobalStat.upgradesData;
-        AchievementDescription ach = data.achievements["gold_100k"];
-        PostAchievement(ach);
+        AchievementDescription achievement = data.achievements["gold_100k"];
+        PostAchievement(achievement);
 
-        GetFriendList(_f =>
-        { Debug.Log("Inviting friend " + _f[0].id); InviteFriendToGame(_f[0],
+        GetFriendList(friends =>
+        { Debug.Log("Inviting friend " + friends[0].id); InviteFriendToGame(friends[0],
                 res => { Debug.Log("VKSDK(C#) InviteFriendToGame result " + res); });});
     }
 
@@ -310,12 +310,12 @@ public class SuspiciousVKWrapper : MonoBehaviour
     }
 
 
-    public void GetFriendList(Action<List<FriendInfo>> friends)
+    public void GetFriendList(Action<List<FriendInfo>> callback)
     {
-        StartCoroutine(GetFriendListCo(friends));
+        StartCoroutine(GetFriendListCo(callback));
     }
 
-    IEnumerator GetFriendListCo(Action<List<FriendInfo>> friends)
+    IEnumerator GetFriendListCo(Action<List<FriendInfo>> callback)
     {
         List<FriendInfo> newFriends = new List<FriendInfo>();
         friendListResponse = null;
@@ -331,36 +331,36 @@ public class SuspiciousVKWrapper : MonoBehaviour
         Dictionary<string, object> resp = dict["response"] as Dictionary<string, object>;
         List<object> users = resp["items"] as List<object>;
 
-        Dictionary<string, object> dict2 = Json.Deserialize(friendListAppUsersResponse) as Dictionary<string, object>;
+        Dictionary<string, object> appUsersDict = Json.Deserialize(friendListAppUsersResponse) as Dictionary<string, object>;
 
-        List<object> users2 = dict2["response"] as List<object>;
+        List<object> appUserIds = appUsersDict["response"] as List<object>;
         List<string> appUsers = new List<string>();
-        foreach (object appUser in users2)
+        foreach (object appUser in appUserIds)
         {
             appUsers.Add(appUser.ToString());
         }
 
         foreach (object user in users)
         {
-            FriendInfo fr = new FriendInfo();
+            FriendInfo friend = new FriendInfo();
             Dictionary<string, object> userDict = user as Dictionary<string, object>;
 
             bool notNew = appUsers.Any(ID => ID == userDict["id"].ToString());
             bool alreadyInvited = GlobalStat.inst.invitedVkIDs.Any(ID => ID == userDict["id"].ToString());
             if (!notNew && !alreadyInvited)
             {
-                fr.id = userDict["id"].ToString();
-                fr.name = userDict["first_name"].ToString() + " " + userDict["last_name"].ToString();
-                fr.photoId = userDict["photo_100"].ToString();
-                newFriends.Add(fr);
+                friend.id = userDict["id"].ToString();
+                friend.name = userDict["first_name"].ToString() + " " + userDict["last_name"].ToString();
+                friend.photoId = userDict["photo_100"].ToString();
+                newFriends.Add(friend);
             }
         }
 
-        foreach (FriendInfo fr in newFriends)
+        foreach (FriendInfo friend in newFriends)
         {
-            Debug.Log("VKSDK(C#) can invite: " + fr.id);
+            Debug.Log("VKSDK(C#) can invite: " + friend.id);
         }
 
-        friends(newFriends);
+        callback(newFriends);
     }
 }
