@@ -223,7 +223,7 @@ public class GlobalStat {
 				 * Mathf.Pow(2, double_revenue_end_time_list.Count) 
 				 * Mathf.Pow(2, ads_revenue_end_time_list.Count) 
 				 * Mathf.Pow(20, twenty_revenue_end_time_list.Count)
-				 * Mathf.Pow(1.3f, (float)mall);
+				 * Mathf.Pow(1.3f, mall);
 		}
 	}
 	
@@ -448,8 +448,7 @@ public class GlobalStat {
 	{
 		if (Social.localUser.authenticated)
 		{
-			string leaderboardID = string.Empty;
-			leaderboardID = "LEADERBOARD_ID"; // Android leaderboard ID in Google Play Game Services
+			string leaderboardID = "LEADERBOARD_ID"; // Android leaderboard ID in Google Play Game Services
 			Social.ReportScore(max_combo_chain, leaderboardID, (bool success) => {
 				Debug.Log("#Log leaderboard " + success);
 			});
@@ -499,8 +498,7 @@ public class GlobalStat {
 	
 	public double GetJoinReward()
 	{
-		double reward = (passiveIncome + GetCurrentBillSize() * 5) * 360;
-		return (double)reward;
+		return (passiveIncome + GetCurrentBillSize() * 5) * 360;
 	}
 	
 	public double GetLoginReward()
@@ -510,8 +508,7 @@ public class GlobalStat {
 	
 	public double GetBequestReward()
 	{
-		double reward = 1800.0 * (GetCurrentBillSize() * 5 + passiveIncome) + 20000.0;
-		return (double)reward;
+		return 1800.0 * (GetCurrentBillSize() * 5 + passiveIncome) + 20000.0;
 	}
 	
 	public double GetBequestReward(int pack)
@@ -658,9 +655,7 @@ public class GlobalStat {
 				break;
 			}
 		}
-		int k = 0;
-		k = 3 * (number) + billUpgradesLevels[number];
-		return k-1;
+		return 3 * number + billUpgradesLevels[number] - 1;
 	}
 	
     public int GetMaxSafeUpgrade()

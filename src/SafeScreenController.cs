@@ -50,8 +50,7 @@ public class SafeScreenController : SceneController
             else
                 i = 2;
         }
-        Sprite loaded = Resources.Load<Sprite>("Textures/icons/safe/case_" + i);
-        safeSprite.sprite = loaded;
+        safeSprite.sprite = Resources.Load<Sprite>("Textures/icons/safe/case_" + i);
 	}
 
 	// Use this for initialization

@@ -20,7 +20,7 @@ public class GeneralMenu : SceneController
     {
         get
         {
-            return -0f;
+            return 0f;
         }
     }
 
@@ -34,7 +34,7 @@ public class GeneralMenu : SceneController
 
     public void SetEntriesDefaultPosition()
     {
-        foreach (Transform entries in entriesList) { entries.localPosition = new Vector3(0, -0, 0); }
+        foreach (Transform entries in entriesList) { entries.localPosition = new Vector3(0, 0, 0); }
     }
     private void Awake()
     {
@@ -108,7 +108,7 @@ public class GeneralMenu : SceneController
         var maxEntries = 0.6f + (currentEntries.childCount - 5) * 0.9f + 1f;
         if (entriesPos.y < 0)
         {
-            entriesMove = StartCoroutine(MoveEntriesCoroutine(new Vector3(0, -0, 0)));
+            entriesMove = StartCoroutine(MoveEntriesCoroutine(new Vector3(0, 0, 0)));
         }
         else if (entriesPos.y > maxEntries)
         {
@@ -385,7 +385,7 @@ public class GeneralMenu : SceneController
                             if (ifBequestWindow(i))
                             {
                                 var windowManager = FindObjectOfType<WindowManager>();
-                                var window = windowManager.GetWindow<MoreMoneyWindow>() as MoreMoneyWindow;
+                                var window = windowManager.GetWindow<MoreMoneyWindow>();
                                     window.Init(i);
                                 windowManager.ShowWindow(window);
                                 break;
@@ -615,8 +615,6 @@ public class PopMult : MonoBehaviour {
 		float speed = 0.05f;
 		while (deltaTime < processTime)
 		{
-			float ratio = deltaTime / processTime;
-
 			transform.Translate(Vector3.up * speed);
 
 			yield return null;
@@ -641,8 +639,6 @@ public class PopMult : MonoBehaviour {
 		speed = 0.05f;
 		while (deltaTime < processTime)
 		{
-			float ratio = deltaTime / processTime;
-
 			transform.Translate(Vector3.up * speed);
 			
 			yield return null;
