@@ -131,12 +131,8 @@ public class SuspiciousVKWrapper : MonoBehaviour
         if (response.StartsWith("error") || response.StartsWith("timeout"))
         {
             this.Invoke("GetUserProfile", 4);
-            loginResponse = response;
         }
-        else
-        {
-            loginResponse = response;
-        }
+        loginResponse = response;
     }
 
     public void FriendListResponse(string response)
